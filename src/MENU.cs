@@ -720,7 +720,7 @@ public Collider2D resume;
 	_canvas.SetActive(false);
 	yield return new WaitForSeconds (1f);
 	Sound();
-	_music.Play();
+	music_switcher._Set_Music(0);
 	// Music starts at this point while effect volume is zero, so the first Sound() click plays
 	// silently.
 	_audio.volume = 0;
@@ -758,10 +758,20 @@ public Collider2D resume;
 
 	IEnumerator no_ads_Anim() {
 	yield return new WaitForSeconds (10);
+	no_ads_anim.Play();
+	no_ads_anim_2.Play();
 	}
 
+	// Fades the start flash out once it has been shown, then hides it at full alpha for the next.
 	IEnumerator Reset_Yellow() {
 	yield return new WaitForSeconds (0);
+	yield return new WaitForSeconds (1.5f);
+	for (float a = 1; a > 0; a -= 0.1f) {
+		yellow.color = new Color(yellow.color.r,yellow.color.g,yellow.color.b,a);
+		yield return new WaitForSeconds (0.05f);
+	}
+	yellow.enabled = false;
+	yellow.color = new Color(yellow.color.r,yellow.color.g,yellow.color.b,1);
 	}
 
 	void _High_Score(bool _new){

@@ -181,6 +181,8 @@ public class Modes : MonoBehaviour {
 
 
 	public void MODE_CLOSE(){
+		NEW.gameObject.SetActive(false);
+		PlayerPrefs.SetInt("NEW_Modes",0);
 	}
 
 }

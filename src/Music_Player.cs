@@ -296,6 +296,7 @@ public class Music_Player : MonoBehaviour
 
 		last_track_name = _name;
 
+		switcher.Stop_Switcher();
 		_music_a.clip = current_track.GetAudioClip(false, false);
 
 		_music_a.loop = true;
