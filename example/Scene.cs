@@ -133,9 +133,9 @@ public static class Scene {
 				conturs[s][i] = Obj("contour", 0, 0, fig, "contour").GetComponent<SpriteRenderer>();
 			}
 		}
-		// "city 1" refreshes set b and "city 3" set a: each refreshes the other, off-screen segment.
-		bg.fig_rends_a = figs[0]; bg.contur_rends_a = conturs[0];
-		bg.fig_rends_b = figs[1]; bg.contur_rends_b = conturs[1];
+		// "city 1" refreshes set b and "city 3" set a: each the segment that has just jumped up.
+		bg.fig_rends_a = figs[1]; bg.contur_rends_a = conturs[1];
+		bg.fig_rends_b = figs[0]; bg.contur_rends_b = conturs[0];
 		Box(Obj("border_col", 0, -15.5f, (Component)null), 8, 1);
 		bg.madnes_border_a = Obj("madness_border_left", -2.7f, 0, (Component)null, "madness_border").GetComponent<SpriteRenderer>();
 		bg.madnes_border_b = Obj("madness_border_right", 2.7f, 0, (Component)null, "madness_border").GetComponent<SpriteRenderer>();

@@ -224,11 +224,11 @@ namespace UnityEngine {
 			return true;
 		}
 
-		// What the screen shows: each active object with an enabled renderer, a text, a button
-		// or playing particles.
+		// What the screen shows: each active object of some size with an enabled renderer, a
+		// text, a button or playing particles.
 		public static List<string> Show() {
 			var lines = new List<string>();
-			foreach (GameObject g in objects.Where(o => o.activeInHierarchy)) {
+			foreach (GameObject g in objects.Where(o => o.activeInHierarchy && o.transform.lossyScale.x != 0 && o.transform.lossyScale.y != 0)) {
 				string what = null;
 				SpriteRenderer sr = g.GetComponent<SpriteRenderer>();
 				TextMesh tm = g.GetComponent<TextMesh>();

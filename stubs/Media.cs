@@ -90,19 +90,19 @@ namespace UnityEngine {
 			playing = null;
 		}
 
+		// Samples the clip at its new time, then sends the events passed, on every loop.
 		internal override void Tick(float dt, float realDt) {
 			AnimationState s = playing;
 			if (s == null || !enabled) return;
 			float from = s.time;
 			s.time += dt * s.speed;
-			foreach (var e in s.events.ToList())
-				if (e.Key > from && e.Key <= s.time || from == 0 && e.Key == 0 && s.time > 0) gameObject.SendMessage(e.Value);
-			if (s.time >= s.length) {
-				if (s.loop) s.time -= s.length;
-				else { s.time = s.length; playing = null; }
-			}
+			bool wrap = s.loop && s.time >= s.length, end = !s.loop && s.time >= s.length;
+			if (wrap) s.time -= s.length;
+			if (end) { s.time = s.length; playing = null; }
 			if (s.sample != null) s.sample(gameObject, s.time);
-			if (playing == null) s.time = 0;
+			foreach (var e in s.events.ToList())
+				if (wrap ? e.Key > from || e.Key <= s.time : s.time > from && (e.Key > from || from == 0 && e.Key == 0) && e.Key <= s.time) gameObject.SendMessage(e.Value);
+			if (end) s.time = 0;
 		}
 	}
 

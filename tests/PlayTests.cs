@@ -59,6 +59,7 @@ public class PlayTests : Game {
 		Run(9);
 		Assert.False(Shown("play"));
 		Assert.True(Shown("pause") && Shown("tutor_piece"));
+		Assert.False(Shown("yellow"));
 		Assert.Equal(1, PlayerPrefs.GetInt("games_played"));
 		Element tutor = Get("tutor_piece").GetComponent<Element>();
 		Flick(tutor, 0);
@@ -293,7 +294,7 @@ public class PlayTests : Game {
 			bomb = Pieces().FirstOrDefault(p => p._color == Color_Type.bomb && p.transform.position.y < 4);
 		}
 		Vector3 at = bomb.transform.position;
-		Element[] near = Pieces().Where(p => p != bomb && Mathf.Abs(p.transform.position.x - at.x) < 1.9f && Mathf.Abs(p.transform.position.y - at.y) < 1.9f).ToArray();
+		Element[] near = Pieces().Where(p => p != bomb && Mathf.Abs(p.transform.position.x - at.x) < 1.5f && Mathf.Abs(p.transform.position.y - at.y) < 1.5f).ToArray();
 		int before = Game_Manager.score;
 		Host.Tap((Vector2)at);
 		Assert.False(bomb.collider2D.enabled);
