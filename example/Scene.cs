@@ -334,7 +334,7 @@ public static class Scene {
 		modes.selection = Obj("mode_selection", -1.5f, 2, panel, "mode_selection").transform;
 		modes.screen_effects = effects;
 		modes.laser_effect = laser;
-		modes.NEW = Text("NEW", -1.5f, -0.9f, "NEW", null);
+		modes.NEW = Text("NEW", 0, 0.6f, "NEW", modesButton);
 		modes.NEW.gameObject.SetActive(false);
 		modes.barriers_x = columns;
 		modes.barriers_y = new[] { -1f, 0f, 1f, 2f };
