@@ -160,6 +160,37 @@ public class PlayTests : Game {
 	}
 
 	[Fact]
+	public void Offline_no_ad_is_asked_for() {
+		Host.online = false;
+		Play();
+		LoseOne();
+		Tap("watch_to_ad");
+		Run(4);
+		Assert.False(Printed("Unity Ads") || Printed("banner smartBanner") || Game_Manager.game_ready);
+	}
+
+	// Each wave range has its own odds and steps; shoot and escape have their own tables.
+	[Fact]
+	public void Spawn_order_gives_each_wave_range_its_modes_and_steps() {
+		Launch();
+		Spawn_Order order = GM.spawn_order;
+		int[] Modes(System.Func<int, int> get, int wave) { return Enumerable.Range(0, 400).Select(i => get(wave)).Distinct().OrderBy(m => m).ToArray(); }
+		Assert.Equal(new[] { 1 }, Modes(order.GET_MODE, 14));
+		Assert.Equal(0.07f, Game_Manager.speed_step);
+		Assert.Equal(new[] { 1, 2, 6 }, Modes(order.GET_MODE, 15));
+		Assert.Equal(0.045f, Game_Manager.speed_step);
+		Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, Modes(order.GET_MODE, 800));
+		Assert.Equal((6.4f, 0.6f), (Game_Manager.max_speed, Game_Manager.min_spawn_time));
+		Game_Manager.spawn_time = 1;
+		Assert.Equal(new[] { 1, 2, 3, 4, 5, 7 }, Modes(order.GET_MODE_2, 2));
+		Assert.Equal(1, Game_Manager.spawn_time);
+		order.GET_MODE_2(1);
+		Assert.Equal(0.5f, Game_Manager.spawn_time);
+		Assert.Equal(new[] { 1, 2, 3, 4, 5 }, Modes(order.GET_MODE_3, 60));
+		Assert.Equal((1.8f, 0.02f), (Game_Manager.spawn_time, Game_Manager.speed_step));
+	}
+
+	[Fact]
 	public void Replay_starts_a_new_game_and_hides_the_flash() {
 		Play();
 		LoseOne();
