@@ -143,15 +143,17 @@ public class Game_Manager : MonoBehaviour {
 		increase_timer = 0;
 		combo_count = 0;
 		combo_ready = true;
-		game_ready = true;
-		generate = true;
-		Stop_Generate();
-		Start_Generate();
+		Resume();
 	}
 
 	public void Continue ()
 	{
 		continue_points--;
+		Resume();
+	}
+
+	void Resume ()
+	{
 		game_ready = true;
 		generate = true;
 		Stop_Generate();

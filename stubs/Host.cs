@@ -205,10 +205,9 @@ namespace UnityEngine {
 		public static void Tap(Vector2 world) { Press(world); Release(world); }
 		public static void Drag(Vector2 from, Vector2 to) {
 			Press(from);
-			for (int i = 1; i <= 5; i++) Move(Vector2Lerp(from, to, i / 5f));
+			for (int i = 1; i <= 5; i++) Move(Vector3.Lerp(from, to, i / 5f));
 			Release(to);
 		}
-		static Vector2 Vector2Lerp(Vector2 a, Vector2 b, float t) { return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t); }
 
 		// Taps the active object of that name (or whose UI text is that name): a button's
 		// onClick, else a press and release at its collider.

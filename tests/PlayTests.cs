@@ -31,6 +31,12 @@ public class PlayTests : Game {
 		Tap("play");
 		Run(2.5f);
 	}
+	static void ScoreOneThenLose() {
+		Element e = Next();
+		Flick(e, Column(e._color));
+		Run(1.5f);
+		LoseOne();
+	}
 	static void LoseOne() {
 		Element e = Next();
 		Flick(e, (Column(e._color) + 1) % 4);
@@ -130,10 +136,7 @@ public class PlayTests : Game {
 	[Fact]
 	public void Game_over_shows_its_buttons_saves_the_high_score_and_shows_ads_in_turn() {
 		Play();
-		Element e = Next();
-		Flick(e, Column(e._color));
-		Run(1.5f);
-		LoseOne();
+		ScoreOneThenLose();
 		Assert.True(Shown("home") && Shown("replay") && Shown("share") && Shown("watch_to_ad") && Shown("new_badge"));
 		Assert.Equal(3.75f, GM.current_score.transform.localPosition.y);
 		Assert.Equal(1, PlayerPrefs.GetInt("high_score"));
@@ -219,10 +222,7 @@ public class PlayTests : Game {
 	[Fact]
 	public void A_finished_video_continues_with_the_score_kept() {
 		Play();
-		Element e = Next();
-		Flick(e, Column(e._color));
-		Run(1.5f);
-		LoseOne();
+		ScoreOneThenLose();
 		Tap("watch_to_ad");
 		Run(0.1f);
 		Assert.True(MENU.ADS_mode && Printed("video rewardedVideoZone shown"));
