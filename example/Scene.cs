@@ -174,7 +174,7 @@ public static class Scene {
 
 			gm.pieces[i] = Host.Prefab(Piece("piece_" + colors[i], (Color_Type)i, blow, spark).gameObject);
 		}
-		foreach (float y in new[] { 11.5f, -11.5f }) Box(Obj("border", 0, y, (Component)null), 8, 1).gameObject.AddComponent<Border_Collider>();
+		foreach (float y in new[] { 13f, -13f }) Box(Obj("border", 0, y, (Component)null), 8, 1).gameObject.AddComponent<Border_Collider>();
 
 		// Bomb: child 3 is the blast, whose clip opens its collider for half a second
 		Element bomb = Piece("bomb", Color_Type.bomb, blow, spark);
@@ -319,8 +319,9 @@ public static class Scene {
 		se.left_rend = se.left_effect.GetComponent<SpriteRenderer>();
 		se.right_rend = se.right_effect.GetComponent<SpriteRenderer>();
 		se.spr_s = Sprites("side", 3);
-		GameObject laser = Obj("laser_effect", 0, -3.2f, (Component)null, "laser_effect");
-		Box(laser, 6, 0.3f);
+		// The laser lies on the catchers' line, spanning all four, as far up as they reach.
+		GameObject laser = Obj("laser_effect", 0, -4, (Component)null, "laser_effect");
+		Box(laser, 5.4f, 0.6f);
 		laser_trigger lt = laser.AddComponent<laser_trigger>();
 		lt.g_manager = gm;
 		lt.text_prefab = laserText;

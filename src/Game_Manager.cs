@@ -166,17 +166,31 @@ public class Game_Manager : MonoBehaviour {
 		generate = false;
 		Stop_Generate();
 		Back_Ground.move = false;
-		foreach (GameObject go in GameObject.FindGameObjectsWithTag("Player"))
+		Burst();
+		if (!current_score.gameObject.activeSelf)
 		{
-			go.GetComponent<Element>().Destruct();
+			// The tutorial's piece was caught wrong: the tutorial ends, its fade goes, the score shows.
+			menu.tutor_el.SetActive(false);
+			GameObject.Find("fade_screen_2").SetActive(false);
+			current_score.gameObject.SetActive(true);
 		}
 		PlayerPrefs.SetInt("high_score", high_score);
+	}
+
+	// Bursts the pieces still in play; a piece that has burst already has its collider off.
+	void Burst ()
+	{
+		foreach (GameObject go in GameObject.FindGameObjectsWithTag("Player"))
+		{
+			if (go.collider2D.enabled) go.GetComponent<Element>().Destruct();
+		}
 	}
 
 	public IEnumerator Tutor_1 ()
 	{
 		global_direction = -1;
 		global_speed = start_speed;
+		max_speed = start_max_speed;
 		GameObject el = menu.tutor_el;
 		foreach (Matcher m in matchers)
 		{
@@ -201,6 +215,8 @@ public class Game_Manager : MonoBehaviour {
 
 	IEnumerator Generate ()
 	{
+		// The first wave waits a frame, so that escape barriers called for with the game stand first.
+		yield return null;
 		while (generate)
 		{
 			wave++;
@@ -234,7 +250,13 @@ public class Game_Manager : MonoBehaviour {
 	void Spawn (GameObject prefab, int i)
 	{
 		float y = (spawn_y + i * 1.5f) * -global_direction;
-		Instantiate(prefab, new Vector3(columns[Random.Range(0, columns.Length)], y, 0), Quaternion.identity);
+		List<float> free = new List<float>(columns);
+		// Escape pieces may not be touched, so they only fall in columns that hold no barrier.
+		if (System.Array.IndexOf(escape_pieces, prefab) >= 0)
+		{
+			free.RemoveAll(x => x == menu._modes.barrier_a.position.x || x == menu._modes.barrier_b.position.x);
+		}
+		Instantiate(prefab, new Vector3(free[Random.Range(0, free.Count)], y, 0), Quaternion.identity);
 	}
 
 	void Mod ()
@@ -248,7 +270,8 @@ public class Game_Manager : MonoBehaviour {
 		switch (mods[Random.Range(0, mods.Count)])
 		{
 		case 0:
-			// Gravity: the catchers move to the other end and pieces come from there.
+			// Gravity: the pieces in flight burst, the catchers move to the other end and pieces come from there.
+			Burst();
 			global_direction = -global_direction;
 			foreach (Matcher m in matchers)
 			{

@@ -250,7 +250,7 @@ public Collider2D resume;
 
 						pause.gameObject.SetActive(false);
 						resume.gameObject.SetActive(true);
-						_music.volume = 0.4f;
+						_music.volume = music_switcher.music_audio_b.volume = 0.4f;
 						buttons[9].SetActive(true);
 						AdMobAndroid.createBanner("YOUR_ADMOB_BANNER_ID", AdMobAndroidAd.smartBanner, AdMobAdPlacement.TopCenter);
 					}
@@ -262,7 +262,7 @@ public Collider2D resume;
 
 						pause.gameObject.SetActive(true);
 						resume.gameObject.SetActive(false);
-						_music.volume = 1f;
+						_music.volume = music_switcher.music_audio_b.volume = 1f;
 						buttons[9].SetActive(false);
 						AdMobAndroid.destroyBanner();
 					}
@@ -301,7 +301,7 @@ public Collider2D resume;
 	void Music () {
 		
 		musics = !musics;
-		_music.mute = !musics;
+		_music.mute = music_switcher.music_audio_b.mute = !musics;
 		Set_Sound(1.0f ,1.0f ,0 );
 		
 		if (musics == true) 
@@ -390,7 +390,7 @@ public Collider2D resume;
 	public IEnumerator Replay () {
 
 		_active = false;
-		_music.volume = 1f;
+		_music.volume = music_switcher.music_audio_b.volume = 1f;
 		Set_Sound(1.0f ,1.0f ,0 );
 		AdMobAndroid.destroyBanner();
 
@@ -439,7 +439,7 @@ public Collider2D resume;
 	public IEnumerator Continue () {
 
 		_active = false;
-		_music.volume = 1f;
+		_music.volume = music_switcher.music_audio_b.volume = 1f;
 		Set_Sound(1.0f ,1.0f ,0 );
 		StartCoroutine(Reset_Yellow());
 
@@ -483,7 +483,7 @@ public Collider2D resume;
 
 		g_manager._Game_OVER();
 		Set_Sound(1.0f ,0.5f ,4 );
-		_music.volume = 0.3f;
+		_music.volume = music_switcher.music_audio_b.volume = 0.3f;
 
 		if (Game_Manager._mode == Mode_Type.shoot){
 		_modes.Disable_Mode_Effect();
@@ -551,7 +551,7 @@ public Collider2D resume;
 		_active = false;
 		Back_Ground.move = true;
 		Set_Sound(1.0f ,1.0f ,0 );
-		_music.volume = 1f;
+		_music.volume = music_switcher.music_audio_b.volume = 1f;
 		AdMobAndroid.destroyBanner();
 
 		buttons[0] = swap_buttons[0];

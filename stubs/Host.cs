@@ -169,16 +169,23 @@ namespace UnityEngine {
 			}
 		}
 
-		// One frame: physics triggers, Start, Update, coroutines, engine components, timers, and
-		// the destroys that are due at its end.
+		// Calls Start on the behaviours that have not started, before the physics step sees them.
+		static List<MonoBehaviour> Starts() {
+			List<MonoBehaviour> live = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+			foreach (MonoBehaviour mb in live)
+				if (!mb.destroyed && !mb.started && mb.enabled && mb.gameObject.activeInHierarchy) { mb.started = true; mb.Call("Start", null); }
+			return live;
+		}
+
+		// One frame: Start, physics triggers, Start of what they made, Update, coroutines, engine
+		// components, timers, and the destroys that are due at its end.
 		public static void Step() {
 			frame++;
 			Time.deltaTime = step * Time.timeScale;
 			time += Time.deltaTime;
+			Starts();
 			Triggers();
-			List<MonoBehaviour> live = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
-			foreach (MonoBehaviour mb in live)
-				if (!mb.destroyed && !mb.started && mb.enabled && mb.gameObject.activeInHierarchy) { mb.started = true; mb.Call("Start", null); }
+			List<MonoBehaviour> live = Starts();
 			foreach (MonoBehaviour mb in live)
 				if (!mb.destroyed && mb.started && mb.enabled && mb.gameObject.activeInHierarchy) mb.Call("Update", null);
 			foreach (MonoBehaviour mb in live)
@@ -224,7 +231,7 @@ namespace UnityEngine {
 		}
 
 		// What the screen shows: each active object of some size with an enabled renderer, a
-		// text, a button or playing particles.
+		// text, a button or playing particles; then each playing audio source.
 		public static List<string> Show() {
 			var lines = new List<string>();
 			foreach (GameObject g in objects.Where(o => o.activeInHierarchy && o.transform.lossyScale.x != 0 && o.transform.lossyScale.y != 0)) {
@@ -239,6 +246,9 @@ namespace UnityEngine {
 				else if (ps != null && ps.isPlaying) what = "particles";
 				if (what != null) lines.Add(g.name + " " + (Vector2)g.transform.position + " " + what);
 			}
+			foreach (GameObject g in objects.Where(o => o.activeInHierarchy))
+				foreach (AudioSource s in g.components.OfType<AudioSource>().Where(s => s.enabled && s.isPlaying))
+					lines.Add(g.name + " " + (Vector2)g.transform.position + " audio " + s.clip.name + " volume " + s.volume.ToString("0.00") + (s.mute ? " muted" : " unmuted"));
 			return lines;
 		}
 	}

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,7 +11,9 @@ public abstract class Game : System.IDisposable {
 	protected Game() {
 		Host.prefsPath = Path.Combine(Path.GetTempPath(), "tests.prefs");
 		File.Delete(Host.prefsPath);
-		MENU.ADS_mode = false;
+		// A fresh launch: the scripts' statics, none of which has an initializer, start at their defaults.
+		foreach (FieldInfo f in typeof(MENU).Assembly.GetTypes().Where(t => typeof(MonoBehaviour).IsAssignableFrom(t)).SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
+			if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? System.Activator.CreateInstance(f.FieldType) : null);
 		Host.online = true;
 	}
 

@@ -69,13 +69,27 @@ public class PlayTests : Game {
 		Assert.Equal(1, PlayerPrefs.GetInt("games_played"));
 		Element tutor = Get("tutor_piece").GetComponent<Element>();
 		Flick(tutor, 0);
-		Run(2);
+		Run(0.3f);
+		Assert.False(tutor.collider2D.enabled);
+		Run(1.7f);
 		Assert.True(Game_Manager.game_ready && Shown("3Dtext_current"));
 		Element e = Next();
 		Flick(e, Column(e._color));
 		Run(1.5f);
 		Assert.Equal(1, Game_Manager.score);
 		Assert.Equal("1", GM.current_score.text);
+	}
+
+	[Fact]
+	public void A_wrong_catch_ends_the_tutorial_with_the_game() {
+		Launch();
+		Tap("play");
+		Run(9);
+		Flick(Get("tutor_piece").GetComponent<Element>(), 2);
+		Run(4);
+		Assert.True(Shown("replay") && Shown("3Dtext_current"));
+		Assert.False(Shown("fade_screen_2") || Game_Manager.game_ready);
+		Assert.Empty(Pieces());
 	}
 
 	[Fact]
@@ -109,6 +123,12 @@ public class PlayTests : Game {
 		Run(1.5f);
 		Assert.True(e == null || !e.collider2D.enabled);
 		Assert.True(Game_Manager.game_ready);
+		// The game over bursts the pieces in play only, not the one still flying off after its burst.
+		Element w = Next();
+		Flick(w, (Column(w._color) + 1) % 4);
+		Run(0.5f);
+		Assert.False(Game_Manager.game_ready);
+		Assert.DoesNotContain(Host.Show(), l => l.StartsWith("blow(Clone)") && float.Parse(l.Split(' ')[2].TrimEnd(')')) > 14);
 	}
 
 	[Fact]
@@ -119,11 +139,21 @@ public class PlayTests : Game {
 		Assert.True(Game_Manager.spawn_time < GM.start_spawn_time);
 		foreach (Matcher m in GM.matchers) m._active = false;
 		bool flipped = false, swapped = false, slowed = false;
+		SLow_Effects slow = Get("slow_effects").GetComponent<SLow_Effects>();
 		for (int i = 0; i < 1500 && !(flipped && swapped && slowed); i++) {
-			Run(0.2f);
+			int direction = Game_Manager.global_direction;
+			for (int f = 0; f < 10; f++) {
+				var ys = Pieces().ToDictionary(p => p, p => p.transform.position.y);
+				Host.Step();
+				// Slow motion: every piece inside its band moves at 0.6 of its speed.
+				if (slow.ready) foreach (var (p, y) in ys)
+					if (Mathf.Abs(y) < 3) Assert.Equal(Host.step * Game_Manager.global_speed * 0.6f, Mathf.Abs(p.transform.position.y - y), 4);
+			}
+			// A flip bursts the pieces in flight: only new ones, at the new edge, are in play.
+			if (Game_Manager.global_direction != direction) Assert.All(Pieces(), p => Assert.True(p.transform.position.y * Game_Manager.global_direction < -4));
 			flipped |= Game_Manager.global_direction == 1 && GM.matchers[0].transform.position.y > 0 && Shown("laser");
 			swapped |= GM.matchers.Any(m => m.column_index != (int)m._type && m.transform.position.x == columns[m.column_index]);
-			slowed |= Get("slow_effects").GetComponent<SLow_Effects>().ready;
+			slowed |= slow.ready;
 		}
 		Assert.True(flipped && swapped && slowed);
 		Tap("pause");
@@ -244,6 +274,7 @@ public class PlayTests : Game {
 		Tap("pause");
 		Assert.Equal(0, Time.timeScale);
 		Assert.True(Shown("pause_menu") && Shown("resume"));
+		Assert.Equal(0.4f, Get("music_b").GetComponent<AudioSource>().volume);
 		Tap("music_on_pause");
 		Run(1);
 		Assert.True(Get("canvas").activeSelf);
@@ -260,7 +291,7 @@ public class PlayTests : Game {
 		Tap("sound");
 		Assert.True(Get("__MENU__").GetComponent<AudioSource>().mute);
 		Tap("music");
-		Assert.True(Get("music_a").GetComponent<AudioSource>().mute);
+		Assert.True(Get("music_a").GetComponent<AudioSource>().mute && Get("music_b").GetComponent<AudioSource>().mute);
 		Tap("modes");
 		Run(0.8f);
 		Tap("escape");
@@ -310,19 +341,23 @@ public class PlayTests : Game {
 	}
 
 	[Fact]
-	public void Shoot_taps_pieces_lasers_them_and_bombs_clear_round_them() {
+	public void Shoot_taps_pieces_catches_with_the_laser_clears_round_bombs_and_ends_at_a_wrong_catch() {
 		Play("shoot");
 		Assert.True(Get("laser_effect").activeSelf);
 		Element e = Next();
 		Host.Tap((Vector2)e.transform.position);
 		Assert.False(e.collider2D.enabled);
 		Assert.Equal(0, Game_Manager.score);
-		Run(6);
-		Assert.True(Game_Manager.score > 0 && Shown("laser_text(Clone)"));
+		// Shoots the pieces headed for a wrong catcher; the others are caught and lasered.
 		Element bomb = null;
 		for (int i = 0; i < 600 && bomb == null; i++) {
+			foreach (Element p in Pieces().Where(p => p._color != Color_Type.bomb && p.transform.position.x != columns[Column(p._color)] && p.transform.position.y < 2))
+				Host.Tap((Vector2)p.transform.position);
 			Run(0.1f);
-			bomb = Pieces().FirstOrDefault(p => p._color == Color_Type.bomb && p.transform.position.y < 4);
+			Assert.True(Game_Manager.game_ready);
+			// Every piece of a wave comes into play, the fifth too.
+			Assert.DoesNotContain(GameObject.FindGameObjectsWithTag("Player"), g => !g.collider2D.enabled && g.transform.position.y > 6);
+			if (Game_Manager.score >= 2 && Shown("laser_text(Clone)")) bomb = Pieces().FirstOrDefault(p => p._color == Color_Type.bomb && p.transform.position.y < 4);
 		}
 		Vector3 at = bomb.transform.position;
 		Element[] near = Pieces().Where(p => p != bomb && Mathf.Abs(p.transform.position.x - at.x) < 1.5f && Mathf.Abs(p.transform.position.y - at.y) < 1.5f).ToArray();
@@ -331,6 +366,37 @@ public class PlayTests : Game {
 		Assert.False(bomb.collider2D.enabled);
 		Assert.All(near, p => Assert.False(p.collider2D.enabled));
 		Assert.True(Game_Manager.score >= before + near.Length);
+		Run(8);
+		Assert.False(Game_Manager.game_ready || Get("laser_effect").activeSelf);
+		Assert.True(Shown("replay"));
+	}
+
+	// Enemies fall clear of the barriers; the player steers each other piece round them to its catcher.
+	[Fact]
+	public void Escape_a_careful_player_lives_to_see_the_barriers_renewed() {
+		Play("escape");
+		Transform[] barriers = { Get("barrier_a").transform, Get("barrier_b").transform };
+		bool Ahead(int column, float y) => barriers.Any(b => b.position.x == columns[column] && y > b.position.y - 0.9f);
+		bool Crosses(float x, int column, float y) => barriers.Any(b => Mathf.Abs(b.position.y - y) < 1.1f && (b.position.x - x) * (b.position.x - columns[column]) <= 0);
+		float started = Time.time;
+		int renewed = -1;
+		for (int i = 0; i < 300 && (renewed < 0 || i < renewed + 16); i++) {
+			foreach (Element p in Pieces().Where(p => p._color != Color_Type.bomb)) {
+				Vector2 at = p.transform.position;
+				int home = Column(p._color);
+				int target = Enumerable.Range(0, 4).Where(c => !Ahead(c, at.y)).OrderBy(c => Mathf.Abs(c - home)).First();
+				// Pressed where no other piece lies.
+				Vector2? press = new[] { 0f, -0.4f, 0.4f }.Select(d => (Vector2?)(at + new Vector2(0, d))).FirstOrDefault(q => Physics2D.OverlapPoint(q.Value, 1 << 8) == p.collider2D);
+				if (at.x != columns[target] && press != null && !Crosses(at.x, target, at.y)) Host.Drag(press.Value, new Vector2(columns[target], press.Value.y));
+			}
+			Run(0.1f);
+			Assert.True(Game_Manager.game_ready);
+			if (renewed < 0 && Get("cool_text").transform.localScale.x > 0) {
+				renewed = i;
+				Assert.True(Time.time - started > 22 && barriers.All(b => !b.GetComponent<SpriteRenderer>().enabled));
+			}
+		}
+		Assert.True(renewed > 0 && barriers.All(b => b.GetComponent<SpriteRenderer>().enabled) && Game_Manager.score > 0);
 	}
 
 	[Fact]
