@@ -174,6 +174,7 @@ public static class Scene {
 
 			gm.pieces[i] = Host.Prefab(Piece("piece_" + colors[i], (Color_Type)i, blow, spark).gameObject);
 		}
+		// The far borders stand beyond the farthest spawn spot (5.6 + 4 x 1.5) and its piece.
 		foreach (float y in new[] { 13f, -13f }) Box(Obj("border", 0, y, (Component)null), 8, 1).gameObject.AddComponent<Border_Collider>();
 
 		// Bomb: child 3 is the blast, whose clip opens its collider for half a second
