@@ -26,6 +26,9 @@ public abstract class Game : System.IDisposable {
 	protected static GameObject Get(string name) { return Host.Get(name); }
 	protected static bool Shown(string name) { return Host.Show().Any(l => l.StartsWith(name + " ")); }
 	protected static bool Printed(string text) { return Host.printed.Any(l => l.Contains(text)); }
+	// The two sources of the built-in music.
+	protected static AudioSource A => Get("music_a").GetComponent<AudioSource>();
+	protected static AudioSource B => Get("music_b").GetComponent<AudioSource>();
 
 	// No script may have thrown along the way.
 	public void Dispose() { Assert.Empty(Host.errors); }

@@ -46,8 +46,6 @@ public abstract class More : Game, System.IDisposable {
 	protected static string Sprites(IEnumerable<Component> cs) => string.Join(" ", cs.Select(c => c.GetComponent<SpriteRenderer>().sprite.name));
 	protected static void Prefs(string text) => File.WriteAllText(Host.prefsPath, text);
 	protected static void Same(Color expected, Color actual) => Assert.Equal(expected.ToString(), actual.ToString());
-	protected static AudioSource A => Get("music_a").GetComponent<AudioSource>();
-	protected static AudioSource B => Get("music_b").GetComponent<AudioSource>();
 	protected static bool Listed(string name) => Host.Show().Any(l => l.StartsWith("track(Clone) ") && l.EndsWith("\"" + name + "\""));
 	protected static void Open() { Tap("music_player"); Run(1); }
 	protected static void Play(string name) { Tap(name); Run(0.2f); }

@@ -52,7 +52,7 @@ public class PlayTests : Game {
 		Run(3.5f);
 		Assert.False(Shown("splash"));
 		Assert.True(Menu._active && MENU.sounds && MENU.musics);
-		Assert.True(Get("music_a").GetComponent<AudioSource>().isPlaying);
+		Assert.True(A.isPlaying);
 		Assert.False(Get("laser_effect").activeSelf);
 		Assert.True(Printed("Play Games: activated") && Printed("Play Games: signed in"));
 	}
@@ -274,7 +274,7 @@ public class PlayTests : Game {
 		Tap("pause");
 		Assert.Equal(0, Time.timeScale);
 		Assert.True(Shown("pause_menu") && Shown("resume"));
-		Assert.Equal(0.4f, Get("music_b").GetComponent<AudioSource>().volume);
+		Assert.Equal(0.4f, B.volume);
 		Tap("music_on_pause");
 		Run(1);
 		Assert.True(Get("canvas").activeSelf);
@@ -291,7 +291,7 @@ public class PlayTests : Game {
 		Tap("sound");
 		Assert.True(Get("__MENU__").GetComponent<AudioSource>().mute);
 		Tap("music");
-		Assert.True(Get("music_a").GetComponent<AudioSource>().mute && Get("music_b").GetComponent<AudioSource>().mute);
+		Assert.True(A.mute && B.mute);
 		Tap("modes");
 		Run(0.8f);
 		Tap("escape");
