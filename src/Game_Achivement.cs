@@ -40,28 +40,28 @@ public class Game_Achivement : MonoBehaviour {
 	}
 	public void Check_Achivements_B (int high_score) 
 	{
-		// Scores under 100 report nothing; each range reports only its own tier.
-		if(high_score >= 100 && high_score < 300)
+		// Scores under 100 report nothing; a score reports every tier it has reached.
+		if(high_score >= 100)
 		{
 			Social.ReportProgress("ACHIEVEMENT_ID_SCORE_100", 100.0, (bool success) => {
 			});
 		}
-		else if(high_score >= 300 && high_score < 500)
+		if(high_score >= 300)
 		{
 			Social.ReportProgress("ACHIEVEMENT_ID_SCORE_300", 100.0, (bool success) => {
 			});
 		}
-		else if(high_score >= 500 && high_score < 1000)
+		if(high_score >= 500)
 		{
 			Social.ReportProgress("ACHIEVEMENT_ID_SCORE_500", 100.0, (bool success) => {
 			});
 		}
-		else if(high_score >= 1000 && high_score < 1500)
+		if(high_score >= 1000)
 		{
 			Social.ReportProgress("ACHIEVEMENT_ID_SCORE_1000", 100.0, (bool success) => {
 			});
 		}
-		else if(high_score >= 1500)
+		if(high_score >= 1500)
 		{
 			Social.ReportProgress("ACHIEVEMENT_ID_SCORE_1500", 100.0, (bool success) => {
 			});

@@ -730,7 +730,7 @@ public Collider2D resume;
 
 	Social.localUser.Authenticate(success => {});
 	yield return new WaitForSeconds (2f);
-	StartCoroutine(sparks_anim());
+	StartCoroutine("sparks_anim");
 	splash.SetActive(false);
 	}
 
@@ -751,7 +751,7 @@ public Collider2D resume;
 
 	// Re-runs itself only while the menu is active; starting a game stops the loop.
 	if (_active){
-	StartCoroutine(sparks_anim()); // looping itself!
+	StartCoroutine("sparks_anim"); // looping itself!
 	}
 
 	}
@@ -823,11 +823,11 @@ public Collider2D resume;
 
 	/// <summary>
 	/// Decrements first: from 2, the second game over reaches 0, tries an interstitial if one is
-	/// ready, and resets to 2.
+	/// ready, and resets to 2. Offline the count stays at 0 or below until a game over online.
 	/// </summary>
 	void Set_Ads() {
 	admob_next_show--;
-			if (admob_next_show == 0 && Network_Connection) {	
+			if (admob_next_show <= 0 && Network_Connection) {	
 				if (AdMobAndroid.isInterstitalReady()){
 				AdMobAndroid.displayInterstital();
 				}

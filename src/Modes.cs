@@ -37,7 +37,7 @@ public class Modes : MonoBehaviour {
 
 	void Start(){
 
-		PlayerPrefs.SetInt("NEW_Modes",1);
+		PlayerPrefs.SetInt("NEW_Modes",PlayerPrefs.GetInt("NEW_Modes",1));
 
 		if(PlayerPrefs.GetInt("NEW_Modes") == 1){
 			NEW.gameObject.SetActive(true);

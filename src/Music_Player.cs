@@ -242,8 +242,12 @@ public class Music_Player : MonoBehaviour
 
 		// Recurse into subdirectories of this directory.
 		string[] subdirectoryEntries = Directory.GetDirectories(targetDirectory);
+		// A subdirectory the app may not read is skipped; the scan goes on with the others.
 		foreach (string subdirectory in subdirectoryEntries)
-			ProcessDirectory(subdirectory);
+		{
+			try { ProcessDirectory(subdirectory); }
+			catch (System.UnauthorizedAccessException) { }
+		}
 
 		loader_container.SetActive(false);
 		if (in_pause)
@@ -284,6 +288,8 @@ public class Music_Player : MonoBehaviour
 
 	IEnumerator Get_Data(string str, string _name)
 	{
+		if (current_track != null)
+			current_track.Dispose();
 		current_track = new WWW("file:///" + str);
 
 		loader_container.SetActive(true);

@@ -161,6 +161,7 @@ namespace UnityEngine {
 			try { bytes = File.ReadAllBytes("/" + (url.StartsWith("file:") ? url.Substring(5) : url).TrimStart('/')); }
 			catch (Exception e) { error = e.Message; }
 		}
+		public void Dispose() { bytes = null; }
 		public AudioClip GetAudioClip(bool threeD, bool stream) {
 			if (bytes == null) return null;
 			using (var mp3 = new NLayer.MpegFile(new MemoryStream(bytes))) {

@@ -445,7 +445,7 @@ namespace UnityEngine {
 			return values;
 		}
 		internal static void Reload() { values = null; }
-		public static int GetInt(string key) { return Values().TryGetValue(key, out int v) ? v : 0; }
+		public static int GetInt(string key, int defaultValue = 0) { return Values().TryGetValue(key, out int v) ? v : defaultValue; }
 		public static void SetInt(string key, int value) {
 			Values()[key] = value;
 			System.IO.File.WriteAllLines(Host.prefsPath, values.Select(kv => kv.Key + "=" + kv.Value));

@@ -37,6 +37,14 @@ public abstract class More : Game, System.IDisposable {
 		return name;
 	}
 
+	// A folder in the music folder that the scan may not read: the kernel keeps /proc/1/map_files even from root.
+	protected void Locked() {
+		string path = Path.Combine(dir, "locked");
+		Directory.CreateDirectory(dir);
+		put.Add(path);
+		Directory.CreateSymbolicLink(path, "/proc/1/map_files");
+	}
+
 	void System.IDisposable.Dispose() {
 		foreach (string p in put) File.Delete(p);
 		Dispose();
@@ -81,9 +89,10 @@ public class MusicPlayerTests : More {
 	}
 
 	[Fact]
-	public void From_pause_lists_only_lowercase_mp3_of_a_million_bytes_and_stays_paused() {
+	public void From_pause_lists_only_lowercase_mp3_of_a_million_bytes_skips_a_locked_folder_and_stays_paused() {
 		Prefs("tutor_1=1");
 		string edge = Put("edge.mp3", 1000000), small = Put("small.mp3", 999999), caps = Put("CAPS.MP3", 1200000);
+		Locked();
 		Launch();
 		Tap("play");
 		Run(3);
@@ -91,7 +100,7 @@ public class MusicPlayerTests : More {
 		Tap("music_on_pause");
 		Run(0.5f);
 		Assert.True(Listed(edge));
-		Assert.False(Listed(small) || Listed(caps));
+		Assert.False(Listed(small) || Listed(caps) || Shown("loader"));
 		Assert.Equal(0, Time.timeScale);
 	}
 }
@@ -159,7 +168,7 @@ public class MenuServiceTests : More {
 		Assert.True(Printed("Play Games: achievements shown") && PlayerPrefs.GetInt("games_played") == 1);
 	}
 
-	// Each call reports the highest tier reached, if any; counts are saved.
+	// A count reports the tier it reaches, a score every tier it has reached; counts are saved.
 	[Fact]
 	public void Achievement_tiers_start_at_their_edges() {
 		Launch();
@@ -167,8 +176,7 @@ public class MenuServiceTests : More {
 		string Tier(System.Action check) {
 			Host.printed.Clear();
 			check();
-			string line = Host.printed.SingleOrDefault(l => l.Contains("ACHIEVEMENT_ID_"));
-			return line == null ? "" : line.Split("ACHIEVEMENT_ID_")[1].Split(' ')[0];
+			return string.Join(" ", Host.printed.Where(l => l.Contains("ACHIEVEMENT_ID_")).Select(l => l.Split("ACHIEVEMENT_ID_")[1].Split(' ')[0]));
 		}
 		void Counted(string key, System.Action check, params (int before, string tier)[] cases) {
 			foreach (var (before, tier) in cases) {
@@ -179,7 +187,7 @@ public class MenuServiceTests : More {
 		}
 		Counted("games_played", ach.Check_Achivements_A, (3, ""), (4, "GAMES_PLAYED_5"), (24, "GAMES_PLAYED_25"), (49, "GAMES_PLAYED_50"), (99, "GAMES_PLAYED_100"));
 		Counted("continue_used", ach.Check_Achivements_C, (8, ""), (9, "CONTINUES_10"), (19, "CONTINUES_20"), (29, "CONTINUES_30"), (49, "CONTINUES_50"));
-		foreach (var (score, tier) in new[] { (99, ""), (100, "SCORE_100"), (300, "SCORE_300"), (500, "SCORE_500"), (1000, "SCORE_1000"), (1500, "SCORE_1500") })
+		foreach (var (score, tier) in new[] { (99, ""), (100, "SCORE_100"), (300, "SCORE_100 SCORE_300"), (500, "SCORE_100 SCORE_300 SCORE_500"), (1000, "SCORE_100 SCORE_300 SCORE_500 SCORE_1000"), (1500, "SCORE_100 SCORE_300 SCORE_500 SCORE_1000 SCORE_1500") })
 			Assert.Equal(tier, Tier(() => ach.Check_Achivements_B(score)));
 	}
 
