@@ -126,10 +126,10 @@ public class Element : MonoBehaviour {
 	}
 	public void Destruct()
 	{
-		GameObject _g = Instantiate(blow_prefab, transform.position, Quaternion.identity) as GameObject;
-		GameObject _g1 = Instantiate(spark_prefab, transform.position, Quaternion.identity) as GameObject;
-		_g.particleSystem.Play();
-		_g1.particleSystem.Play();
+		GameObject blow = Instantiate(blow_prefab, transform.position, Quaternion.identity) as GameObject;
+		GameObject spark = Instantiate(spark_prefab, transform.position, Quaternion.identity) as GameObject;
+		blow.particleSystem.Play();
+		spark.particleSystem.Play();
 		// The collider is disabled first so the border and later touches ignore a piece already
 		// bursting.
 		collider2D.enabled = false;
@@ -147,8 +147,8 @@ public class Element : MonoBehaviour {
 			blur.enabled = false;
 		}
 		// Effects live 2 seconds; the piece itself lingers for time_to_destroy.
-		Destroy(_g, 2f);
-		Destroy(_g1, 2f);
+		Destroy(blow, 2f);
+		Destroy(spark, 2f);
 		Destroy(gameObject, time_to_destroy);
 	}
 	private void Correct_Elem()
@@ -166,9 +166,9 @@ public class Element : MonoBehaviour {
 			scale_dir = -1;
 		}
 	}
-	public void Change_Self_Speed(float @var)
+	public void Change_Self_Speed(float new_speed)
 	{
-		speed = @var;		
+		speed = new_speed;		
 	}
 	public void Shoot_This()
 	{
