@@ -28,32 +28,28 @@ public class Spawn_Order : MonoBehaviour {
 
 		if(wave >= 15 && wave < 35){
 			 array = new int[]{1,1,1,1,1,2,2,2,2,6};
-			int result = array[UnityEngine.Random.Range(0, array.Length)];
-			mode = result;
+			mode = array[UnityEngine.Random.Range(0, array.Length)];
 		}
 
 
 
 		if(wave >= 35 && wave < 55){
 		    array = new int[]{1,1,1,1,1,2,2,2,2,3,3,3,3,6};
-			int result = array[UnityEngine.Random.Range(0, array.Length)];
-			mode = result;
+			mode = array[UnityEngine.Random.Range(0, array.Length)];
 		}
 
 
 
 		if(wave >= 55 && wave < 75){
 			array = new int[]{1,1,1 ,2,2,2, 3,3,3,3 ,4,4,4, 6};
-			int result = array[UnityEngine.Random.Range(0, array.Length)];
-			mode = result;
+			mode = array[UnityEngine.Random.Range(0, array.Length)];
 		}
 
 
 
 		if(wave >= 75){
 			array = new int[]{1,1,1 ,2,2,2 ,3,3,3,3 ,4,4,4 ,5,5,5,5 , 6};
-			int result = array[UnityEngine.Random.Range(0, array.Length)];
-			mode = result;
+			mode = array[UnityEngine.Random.Range(0, array.Length)];
 		}
 
 
@@ -109,9 +105,7 @@ public class Spawn_Order : MonoBehaviour {
 
 		// 46 entries, so mode 7 comes up with odds of 2/46 and mode 2 with 11/46.
 		array = new int[]{1,1,1,1,1,1,1,1,1, 2,2,2,2,2,2,2,2,2,2,2 , 3,3,3,3,3,3,3,3,3,3 ,4,4,4,4,4,4,4,4 , 5,5,5,5,5,5 , 7,7};
-		int result = array[UnityEngine.Random.Range(0, array.Length)];
-
-		mode = result;
+		mode = array[UnityEngine.Random.Range(0, array.Length)];
 
 
 
@@ -154,9 +148,7 @@ public class Spawn_Order : MonoBehaviour {
 
 		// Same table without mode 7, 44 entries.
 		array = new int[]{1,1,1,1,1,1,1,1,1, 2,2,2,2,2,2,2,2,2,2,2 , 3,3,3,3,3,3,3,3,3,3 ,4,4,4,4,4,4,4,4 , 5,5,5,5,5,5};
-		int result = array[UnityEngine.Random.Range(0, array.Length)];
-
-		mode = result;
+		mode = array[UnityEngine.Random.Range(0, array.Length)];
 
 
 
