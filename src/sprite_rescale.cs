@@ -29,14 +29,12 @@ public class sprite_rescale : MonoBehaviour
 		if (fitToScreenWidth != 0)
 		{
 			// Need to scale image so that it fits the width of the game window
-			Vector2 tempVector = new Vector2((((float)worldScreenWidth / width) / fitToScreenWidth), theSprite.transform.localScale.y);
-			theSprite.transform.localScale = tempVector;
+			theSprite.transform.localScale = new Vector2(worldScreenWidth / width / fitToScreenWidth, theSprite.transform.localScale.y);
 		}
 		if (fitToScreenHeight != 0)
 		{
 			// Need to scale image so that it fits the height of the game window
-			Vector2 tempVector = new Vector2(theSprite.transform.localScale.x, (((float)worldScreenHeight / height) / fitToScreenHeight));
-			theSprite.transform.localScale = tempVector;
+			theSprite.transform.localScale = new Vector2(theSprite.transform.localScale.x, worldScreenHeight / height / fitToScreenHeight);
 		}
 	}
 
