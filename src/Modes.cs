@@ -126,8 +126,8 @@ public class Modes : MonoBehaviour {
 	/// Started by name because StopCoroutine with a string only stops coroutines that were started
 	/// with a string.
 	/// </summary>
-	public void _Generate_Barriers(bool b){
-		if(b){
+	public void _Generate_Barriers(bool generate){
+		if(generate){
 			StartCoroutine("Generate_Barrier");
 		}else{
 			StopCoroutine("Generate_Barrier");
@@ -149,10 +149,8 @@ public class Modes : MonoBehaviour {
 		while(x2 == x1){
 			x2 =  barriers_x[UnityEngine.Random.Range(0,4)];
 		}
-		Vector3 vec1 = new Vector3(x1, y1 , 0);
-		Vector3 vec2  = new Vector3(x2, y2 , 0);
-		barrier_a.position  = vec1;
-		barrier_b.position = vec2;
+		barrier_a.position = new Vector3(x1, y1 , 0);
+		barrier_b.position = new Vector3(x2, y2 , 0);
 
 		barrier_a.GetComponent<SpriteRenderer>().enabled = true;
 		barrier_b.GetComponent<SpriteRenderer>().enabled = true;

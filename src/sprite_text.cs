@@ -53,7 +53,7 @@ public class sprite_text : MonoBehaviour {
 			go.transform.parent = container;
 			go.transform.localPosition = Vector3.zero;
 			go.transform.Translate(distance, 0, 0, Space.Self);
-			go.GetComponent<SpriteRenderer>().sprite = Set_Number(chars[i]);
+			go.GetComponent<SpriteRenderer>().sprite = Get_Digit(chars[i]);
 
 			if (transparent)
 				go.GetComponent<SpriteRenderer>().color = new Color(_color.x, _color.y, _color.z, 0.25f);
@@ -65,20 +65,20 @@ public class sprite_text : MonoBehaviour {
 			distance += 2f;
 		}
 
-		float _x = -10000;
+		float last_x = -10000;
 
 		float first_x = container.GetChild(0).localPosition.x;
 
 		foreach (Transform child in container)
 		{
-			if (child.localPosition.x > _x)
-				_x = child.localPosition.x;
+			if (child.localPosition.x > last_x)
+				last_x = child.localPosition.x;
 		}
 
 		container.localPosition = new Vector3(0, 0, 0);
 		// Half the span from the first to the last digit: 0 to 4 gives a shift of -2 when
 		// centering.
-		float delta = (_x - first_x) / 2;
+		float delta = (last_x - first_x) / 2;
 		if (centering)
 			container.localPosition = new Vector3(-delta, 0, 0);
 
@@ -123,7 +123,7 @@ public class sprite_text : MonoBehaviour {
 
 	}
 
-	Sprite Set_Number(char c)
+	Sprite Get_Digit(char c)
 	{
 		switch (c)
 		{

@@ -25,10 +25,10 @@ public class tutor_el_enemy : MonoBehaviour {
 				_text.transform.localScale = new Vector3(0.068f, -0.068f, 0.068f);
 		
 
-				int _var = PlayerPrefs.GetInt("tutor_2");
-				_var++;
+				int hints_shown = PlayerPrefs.GetInt("tutor_2");
+				hints_shown++;
 
-				PlayerPrefs.SetInt("tutor_2", _var);
+				PlayerPrefs.SetInt("tutor_2", hints_shown);
 			
 		
 		
