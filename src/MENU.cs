@@ -24,7 +24,7 @@ public static bool musics;
 [Header ("___________________________  AUDIO  ______________________________")]
 public SpriteRenderer sound_rend;
 public SpriteRenderer music_rend;
-Color _color_a, _color_b;
+Color sound_on_color, music_on_color;
 public AudioSource  _audio;
 public AudioSource  _music;
 public AudioClip[] clips;
@@ -78,8 +78,8 @@ public Collider2D resume;
 		// Only layer 5 is hit-tested, so taps on colliders in other layers never reach the name
 		// switches below.
 		lm_inter = 1 << 5;
-		_color_a = sound_rend.color;
-		_color_b = music_rend.color;		
+		sound_on_color = sound_rend.color;
+		music_on_color = music_rend.color;		
 		sounds = true;
 		musics = false;
 
@@ -111,7 +111,7 @@ public Collider2D resume;
 	void Update () {
 	
 	
-		Vector3 pp = Camera.main.ScreenToWorldPoint (Input.mousePosition); // what is Wolrd position of the button?
+		Vector3 pp = Camera.main.ScreenToWorldPoint (Input.mousePosition); // what is World position of the button?
 		pp = new Vector3(pp.x,pp.y,0); // zero point of z axis
 
 
@@ -289,7 +289,7 @@ public Collider2D resume;
 		
 		if (sounds == true) 
 		{
-			sound_rend.color = _color_a;
+			sound_rend.color = sound_on_color;
 		} 
 		else
 		{
@@ -306,7 +306,7 @@ public Collider2D resume;
 		
 		if (musics == true) 
 		{
-			music_rend.color = _color_b;
+			music_rend.color = music_on_color;
 		} 
 		else
 		{

@@ -286,11 +286,11 @@ public class Music_Player : MonoBehaviour
 
 
 
-	IEnumerator Get_Data(string str, string _name)
+	IEnumerator Get_Data(string path, string _name)
 	{
 		if (current_track != null)
 			current_track.Dispose();
-		current_track = new WWW("file:///" + str);
+		current_track = new WWW("file:///" + path);
 
 		loader_container.SetActive(true);
 		// Cleared while the file loads, so other taps and the info button are ignored until the
@@ -328,9 +328,9 @@ public class Music_Player : MonoBehaviour
 			track.index = track_count;
 			track._name = file_info.Name;
 			track._path = file_info.FullName;
-			Button butt = track_go.GetComponent<Button>();
+			Button button = track_go.GetComponent<Button>();
 			// The lambda captures this track, so each button loads its own path.
-			butt.onClick.AddListener(() => { Set_Button_Event(track._path, track._name, track.rect); });
+			button.onClick.AddListener(() => { Set_Button_Event(track._path, track._name, track.rect); });
 			track_count++;
 
 			// Each row grows the scroll area by 115; 3 tracks add 345.

@@ -20,7 +20,7 @@ public class background_obj : MonoBehaviour {
 		}
 		// The spin rate scales with background speed and music level. Silence or speed 0 stops the
 		// rotation.
-		transform.Rotate(Vector3.forward , Time.deltaTime*Back_Ground.speed*Music_Effect.packagedData*1f/2f, Space.Self);
+		transform.Rotate(Vector3.forward , Time.deltaTime*Back_Ground.speed*Music_Effect.packagedData/2f, Space.Self);
         
 	}
 }
