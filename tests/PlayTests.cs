@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 to 13: launch, the games of each mode and the menus around them.
+// Launch, the games of each mode and the menus around them.
 public class PlayTests : Game {
 	static readonly float[] columns = { -2.1f, -0.7f, 0.7f, 2.1f };
 	static Game_Manager GM { get { return Get("Main Camera").GetComponent<Game_Manager>(); } }
